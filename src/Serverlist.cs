@@ -76,7 +76,7 @@ namespace evveTix
 			_evvetixfile += @"\evvetix.xml";
 			
 			// Write a default file, if it is not existing
-			if(!File.Exists(_evvetixfile))
+			if(!System.IO.File.Exists(_evvetixfile))
 			{
 				// The default entry is set as the current server so SaveServerList can write a
 				// <last> element; LoadServerlist then refills the table and the list from the

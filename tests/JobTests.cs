@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using NUnit.Framework;
+
+namespace evveTix.Tests {
+    /// <summary>
+    /// Each test works in its own settings folder (XDG_CONFIG_HOME, Mono's ApplicationData), which
+    /// is also the current folder. The upload tests use the pyftpdlib server started by
+    /// tests/run.sh, named by EVVETIX_FTP_PORT and EVVETIX_FTP_DIR.
+    /// </summary>
+    [TestFixture]
+    public class JobTests {
+        private string _temp;
+        private evveTix _window;
+        private Timer _answer;
+
+        [SetUp]
+        public void SetUp() {
+            _temp = Path.Combine(Path.GetTempPath(), "evvetix-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_temp);
+            Directory.SetCurrentDirectory(_temp);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _temp);
+        }
+
+        [TearDown]
+        public void TearDown() {
+            if (_answer != null) _answer.Dispose();
+            if (_window != null) _window.Dispose();
+            Directory.SetCurrentDirectory(Path.GetTempPath());
+            Directory.Delete(_temp, true);
+        }
+
+        #region helpers
+        private static T Field<T>(object o, string name) {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        private static ToolStripMenuItem MenuItem(Form form, string menu, string item) {
+            ToolStripMenuItem top = (ToolStripMenuItem)form.MainMenuStrip.Items[menu];
+            return item == null ? top : (ToolStripMenuItem)top.DropDownItems[item];
+        }
+
+        private void Tray(string item) {
+            Field<ContextMenuStrip>(_window, "context_menu").Items[item].PerformClick();
+        }
+
+        /// <summary>
+        /// Hands each modal window (message box or dialog) to answer once, while the test's click
+        /// waits for it to close.
+        /// </summary>
+        private void Answer(Action<Form> answer) {
+            List<Form> answered = new List<Form>();
+            _answer = new Timer();
+            _answer.Interval = 100;
+            _answer.Tick += delegate {
+                foreach (Form f in Application.OpenForms) {
+                    if (f.Modal && f.Visible && !answered.Contains(f)) {
+                        answered.Add(f);
+                        answer(f);
+                        return;
+                    }
+                }
+            };
+            _answer.Start();
+        }
+
+        /// <summary>
+        /// Writes a server list whose only server points at a new folder on the local FTP server.
+        /// </summary>
+        private Server UseFtpServer(string password) {
+            string dir = "t" + Guid.NewGuid().ToString("N");
+            Server server = new Server("", false, "localhost:" + Environment.GetEnvironmentVariable("EVVETIX_FTP_PORT"),
+                                       "home", "", dir, "evvetix", password);
+            Directory.CreateDirectory(Served(server, ""));
+            Directory.CreateDirectory(Path.Combine(_temp, "evveTix"));
+            System.IO.File.WriteAllText(Path.Combine(_temp, "evveTix/evvetix.xml"), string.Format(
+                "<evvetix><last>{0}</last><server><alias></alias><ssl>False</ssl><ftp>{1}</ftp><home>home</home>"
+                + "<subdomain></subdomain><dir>{2}</dir><user>evvetix</user><pass>{3}</pass></server></evvetix>",
+                server.MakeFtp(), server.Ftp, dir, password));
+            return server;
+        }
+
+        private static string Served(Server server, string name) {
+            return Path.Combine(Environment.GetEnvironmentVariable("EVVETIX_FTP_DIR"), "home", server.Directory, name);
+        }
+        #endregion
+
+        [Test]
+        public void FirstStartWritesDefaultServerListAndShowsItsServer() {
+            _window = new evveTix(new string[0]);
+            Assert.IsTrue(System.IO.File.Exists(Path.Combine(_temp, "evveTix/evvetix.xml")));
+            Assert.IsTrue(_window.Visible);
+            Assert.AreEqual("Server: ftp://meine-subdomain.meine-domain.de/httpdocs/ordner/", _window.Controls["server_name"].Text);
+        }
+
+        [Test]
+        public void FilesFromArgumentsAreListedAndARemovedOneLeavesTheQueue() {
+            System.IO.File.WriteAllBytes("a.txt", new byte[2500]);
+            System.IO.File.WriteAllBytes("b.txt", new byte[10]);
+            _window = new evveTix(new[] { "a.txt" });
+            _window.AddFiles(new[] { "qs", "b.txt" });
+            ListBox list = (ListBox)_window.Controls["files_list"];
+            Assert.IsTrue(_window.Quickuse);
+            Assert.AreEqual("a.txt (2 kB)|b.txt (0 kB)", string.Join("|", list.Items.Cast<object>()));
+
+            list.SelectedIndex = 0;
+            MenuItem(_window, "menu_file", "menu_file_remove_file").PerformClick();
+            Assert.AreEqual(1, list.Items.Count);
+            CollectionAssert.AreEqual(list.Items, Field<Queue<File>>(_window, "_file_queue"));
+        }
+
+        [Test]
+        public void ServerListDialogAddsChoosesAndSavesTheServer() {
+            _window = new evveTix(new string[0]);
+            Answer(delegate(Form dialog) {
+                // The fields edit the selected entry, so the default entry is removed after adding.
+                dialog.Controls["text_ftp"].Text = "example.org";
+                dialog.Controls["text_home"].Text = "htdocs";
+                dialog.Controls["text_subdomain"].Text = "";
+                dialog.Controls["text_directory"].Text = "bilder";
+                MenuItem(dialog, "menu_server", "menu_add").PerformClick();
+                ListBox servers = (ListBox)dialog.Controls["the_serverlist"];
+                servers.SelectedIndex = 0;
+                MenuItem(dialog, "menu_server", "menu_remove").PerformClick();
+                servers.SelectedItem = "ftp://example.org/htdocs/bilder/";
+                MenuItem(dialog, "menu_choose", null).PerformClick();
+                MenuItem(dialog, "menu_quit", null).PerformClick();
+            });
+            MenuItem(_window, "menu_file", "menu_file_server").PerformClick();
+            Assert.AreEqual("Server: ftp://example.org/htdocs/bilder/", _window.Controls["server_name"].Text);
+            using (Serverlist again = new Serverlist()) {
+                Assert.AreEqual("ftp://example.org/htdocs/bilder/", again.CurrentServer.MakeFtp());
+            }
+        }
+
+        [Test]
+        public void HidingShowsTheDropBoxAndShowingHidesIt() {
+            _window = new evveTix(new string[0]);
+            NotifyIconDropBox box = Field<NotifyIconDropBox>(_window, "_drop_box");
+            MenuItem(_window, "menu_options", "menu_options_hide").PerformClick();
+            Assert.IsFalse(_window.Visible);
+            Assert.IsTrue(box.Visible);
+            Assert.AreEqual(Screen.PrimaryScreen.WorkingArea.Right - 5, box.Right);
+
+            Tray("context_menu_show");
+            Assert.IsTrue(_window.Visible);
+            Assert.IsFalse(box.Visible);
+
+            MenuItem(_window, "menu_file", "menu_file_quit").PerformClick();
+            Assert.IsTrue(box.IsDisposed);
+        }
+
+        [Test]
+        public void ServerMakesFtpAndWebAddresses() {
+            Server plain = new Server("", false, "domain.de", "httpdocs", "", "ordner", "u", "p");
+            Assert.AreEqual("ftp://domain.de/httpdocs/ordner/", plain.MakeFtp());
+            Assert.AreEqual("http://www.domain.de/ordner/", plain.MakeUrl());
+            Server sub = new Server(null, false, "domain.de", "httpdocs", "sub", "ordner", "u", "p");
+            Assert.AreEqual("ftp://sub.domain.de/httpdocs/ordner/", sub.MakeFtp());
+            Assert.AreEqual("http://sub.domain.de/ordner/", sub.MakeUrl());
+            sub.Alias = "http://kurz.example/";
+            Assert.AreEqual("http://kurz.example/", sub.MakeUrl());
+            Assert.AreEqual("ftp://sub.domain.de/httpdocs/ordner/", sub.MakeFtp());
+        }
+
+        [Test]
+        public void FileIsNamedAfterTheLastBackslashAndShowsWholeKilobytes() {
+            Assert.AreEqual("b.txt", new File(@"C:\a\b.txt").Name);
+            Assert.AreEqual("b.txt", new File("b.txt").Name);
+            System.IO.File.WriteAllBytes("c.txt", new byte[999]);
+            Assert.AreEqual("c.txt (0 kB)", new File("c.txt").ToString());
+        }
+    }
+}
