@@ -292,6 +292,7 @@ namespace evveTix {
             this.context_menu_start.Name = "context_menu_start";
             this.context_menu_start.Size = new System.Drawing.Size(178, 22);
             this.context_menu_start.Text = "Upload Starten";
+            this.context_menu_start.Click += new EventHandler(this.menu_start_Click);
             // toolStripMenuItem1
             this.toolStripMenuItem1.Name = "toolStripMenuItem1";
             this.toolStripMenuItem1.Size = new System.Drawing.Size(175, 6);
@@ -532,8 +533,8 @@ namespace evveTix {
                         while (content_length != 0) {
                             //Senden an den Server
                             _remote_stream.Write(buff, 0, (int)content_length);
-                            content_length = fs.Read(buff, 0, buffLength);
                             current_length = current_length + content_length;
+                            content_length = fs.Read(buff, 0, buffLength);
                             progress_upload.Value = (int)current_length;
                             // Sizes use 1000 bytes per kB, so 2,500,000 bytes shows as 2500.
                             string tip = file.Name + " - " + (current_length / 1000) + "/" + (file.FileInfo.Length / 1000) + " kB)";

@@ -176,5 +176,97 @@ namespace evveTix.Tests {
             System.IO.File.WriteAllBytes("c.txt", new byte[999]);
             Assert.AreEqual("c.txt (0 kB)", new File("c.txt").ToString());
         }
+
+        [Test]
+        public void UploadFromTheMenuSendsTheQueuedFilesAndCopiesTheirLinks() {
+            Server server = UseFtpServer("geheim");
+            byte[] data = new byte[5000];
+            new Random(1).NextBytes(data);
+            System.IO.File.WriteAllBytes("a.bin", data);
+            System.IO.File.WriteAllText("b.txt", "entfernt");
+            _window = new evveTix(new[] { "a.bin", "b.txt" });
+            ListBox list = (ListBox)_window.Controls["files_list"];
+            list.SelectedIndex = 1;
+            MenuItem(_window, "menu_file", "menu_file_remove_file").PerformClick();
+            Control status = _window.Controls["current_file_name"];
+            string progress = null;
+            status.TextChanged += delegate { if (status.Text.Contains("Fortschritt")) progress = status.Text; };
+            MenuItem(_window, "menu_options", "close_after_upload").Checked = true;
+
+            MenuItem(_window, "menu_file", "menu_file_start").PerformClick();
+            CollectionAssert.AreEqual(data, System.IO.File.ReadAllBytes(Served(server, "a.bin")));
+            Assert.IsFalse(System.IO.File.Exists(Served(server, "b.txt")));
+            Assert.AreEqual(0, list.Items.Count);
+            StringAssert.EndsWith("Fortschritt: 5/5 kB", progress);
+            Assert.AreEqual(server.MakeUrl() + "a.bin\n", Clipboard.GetText());
+            Assert.IsTrue(_window.IsDisposed);
+        }
+
+        [Test]
+        public void QuickUploadSendsTheFilesWithoutTheWindowAndExits() {
+            Server server = UseFtpServer("geheim");
+            System.IO.File.WriteAllText("a.txt", "eins");
+            System.IO.File.WriteAllText("b.txt", "zwei");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(evveTix).Assembly.Location + "\" a.txt b.txt qs");
+            start.UseShellExecute = false;
+            using (Process quick = Process.Start(start)) {
+                Assert.IsTrue(quick.WaitForExit(60000));
+            }
+            Assert.AreEqual("eins", System.IO.File.ReadAllText(Served(server, "a.txt")));
+            Assert.AreEqual("zwei", System.IO.File.ReadAllText(Served(server, "b.txt")));
+        }
+
+        [Test]
+        public void FilesDroppedOnTheDropBoxAreUploaded() {
+            Server server = UseFtpServer("geheim");
+            System.IO.File.WriteAllText("c.txt", "drei");
+            _window = new evveTix(new string[0]);
+            MenuItem(_window, "menu_options", "menu_options_hide").PerformClick();
+            NotifyIconDropBox box = Field<NotifyIconDropBox>(_window, "_drop_box");
+            DataObject drop = new DataObject(DataFormats.FileDrop, new[] { "c.txt" });
+            box.GetType().GetMethod("drop_box_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box,
+                new object[] { box, new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Link, DragDropEffects.Link) });
+            Assert.AreEqual("drei", System.IO.File.ReadAllText(Served(server, "c.txt")));
+        }
+
+        [Test]
+        public void UploadWithAWrongPasswordStoresNothingAndCopiesNoLink() {
+            Server server = UseFtpServer("falsch");
+            System.IO.File.WriteAllText("a.txt", "eins");
+            _window = new evveTix(new[] { "a.txt" });
+            List<string> messages = new List<string>();
+            Answer(delegate(Form box) {
+                messages.Add(box.Text);
+                box.DialogResult = DialogResult.OK;
+            });
+            Tray("context_menu_start");
+            CollectionAssert.AreEqual(new[] { "evveTix Fehler" }, messages);
+            Assert.IsFalse(System.IO.File.Exists(Served(server, "a.txt")));
+            StringAssert.DoesNotContain("a.txt", Clipboard.GetText());
+        }
+
+        [Test]
+        public void ExplorerEntriesAreWrittenAndRemoved() {
+            _window = new evveTix(new string[0]);
+            Answer(delegate(Form question) { question.DialogResult = DialogResult.Yes; });
+            MenuItem(_window, "menu_options", "menu_options_register").PerformClick();
+            using (RegistryKey quick = Registry.ClassesRoot.OpenSubKey(@"*\shell\evveTix_qs\command")) {
+                Assert.AreEqual("\"" + Application.ExecutablePath + "\" \"%L\" \"qs\"", quick.GetValue(null));
+            }
+            using (RegistryKey open = Registry.ClassesRoot.OpenSubKey(@"*\shell\evveTix\command")) {
+                Assert.AreEqual("\"" + Application.ExecutablePath + "\" \"%L\"", open.GetValue(null));
+            }
+
+            MenuItem(_window, "menu_options", "menu_options_unregister").PerformClick();
+            Assert.IsNull(Registry.ClassesRoot.OpenSubKey(@"*\shell\evveTix_qs"));
+            Assert.IsNull(Registry.ClassesRoot.OpenSubKey(@"*\shell\evveTix"));
+            Assert.Throws<ArgumentException>(delegate { evveTix.UnregisterContextmenuEntry("*", "evveTix"); });
+        }
+
+        [Test]
+        public void ManualLiesBesideTheProgram() {
+            string folder = Path.GetDirectoryName(typeof(evveTix).Assembly.Location);
+            Assert.IsTrue(System.IO.File.Exists(Path.Combine(folder, "manual.pdf")));
+        }
     }
 }
