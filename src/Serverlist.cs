@@ -43,13 +43,16 @@ namespace evveTix
 		
 		private Hashtable _server_table;
 		
+		// The selected entry as it was when selected; the edit fields write into the entry itself.
+		private Server _unchanged_server;
+		
 		public Serverlist ()
 		{
 			InitializeComponent();
 			this.cmb_ssl.Items.AddRange(_cmb_ssl_yesno);
 			this.cmb_ssl.SelectedIndex = 0;
-			// This handler is attached only after the initial SelectedIndex, because no server is
-			// selected yet and a lookup with a null key would throw.
+			// This handler is attached only after the initial SelectedIndex, while no server is
+			// selected yet.
 			this.cmb_ssl.SelectedValueChanged+=new EventHandler(ftps_cmb_SelectedValueChanged);
 			
 			_server_table = new Hashtable();
@@ -91,47 +94,56 @@ namespace evveTix
 			
 			// This needs at least one loaded entry. It fires SelectedIndexChanged, which fills the
 			// edit fields.
-			this.the_serverlist.SelectedIndex = 0;
+			if(this.the_serverlist.Items.Count > 0)
+				this.the_serverlist.SelectedIndex = 0;
 		}
 		
 		private void text_user_TextChanged(object sender, EventArgs e)
 		{
-			(_server_table[this.the_serverlist.SelectedItem] as Server).User = this.text_user.Text;
+			if(this.the_serverlist.SelectedItem != null)
+				(_server_table[this.the_serverlist.SelectedItem] as Server).User = this.text_user.Text;
 		}
 
 		private void text_subdomain_TextChanged(object sender, EventArgs e)
 		{
-			(_server_table[this.the_serverlist.SelectedItem] as Server).Subdomain = this.text_subdomain.Text;
+			if(this.the_serverlist.SelectedItem != null)
+				(_server_table[this.the_serverlist.SelectedItem] as Server).Subdomain = this.text_subdomain.Text;
 		}
 		
 		private void text_password_TextChanged(object sender, EventArgs e)
 		{
-			(_server_table[this.the_serverlist.SelectedItem] as Server).Password = this.text_password.Text;
+			if(this.the_serverlist.SelectedItem != null)
+				(_server_table[this.the_serverlist.SelectedItem] as Server).Password = this.text_password.Text;
 		}
 		
 		private void text_home_TextChanged(object sender, EventArgs e)
 		{
-			(_server_table[this.the_serverlist.SelectedItem] as Server).Home = this.text_home.Text;
+			if(this.the_serverlist.SelectedItem != null)
+				(_server_table[this.the_serverlist.SelectedItem] as Server).Home = this.text_home.Text;
 		}
 		
 		private void text_ftp_TextChanged(object sender, EventArgs e)
 		{
-			(_server_table[this.the_serverlist.SelectedItem] as Server).Ftp = this.text_ftp.Text;
+			if(this.the_serverlist.SelectedItem != null)
+				(_server_table[this.the_serverlist.SelectedItem] as Server).Ftp = this.text_ftp.Text;
 		}
 		
 		private void text_directory_TextChanged(object sender, EventArgs e)
 		{
-			(_server_table[this.the_serverlist.SelectedItem] as Server).Directory = this.text_directory.Text;
+			if(this.the_serverlist.SelectedItem != null)
+				(_server_table[this.the_serverlist.SelectedItem] as Server).Directory = this.text_directory.Text;
 		}
 		
 		private void text_alias_TextChanged(object sender, EventArgs e)
 		{
-			(_server_table[this.the_serverlist.SelectedItem] as Server).Alias = this.text_alias.Text;
+			if(this.the_serverlist.SelectedItem != null)
+				(_server_table[this.the_serverlist.SelectedItem] as Server).Alias = this.text_alias.Text;
 		}
 		
 		private void ftps_cmb_SelectedValueChanged(object sender, EventArgs e)
 		{
-			(_server_table[this.the_serverlist.SelectedItem] as Server).Ssl = (this.cmb_ssl.SelectedItem as string == _cmb_ssl_yesno[1]);
+			if(this.the_serverlist.SelectedItem != null)
+				(_server_table[this.the_serverlist.SelectedItem] as Server).Ssl = (this.cmb_ssl.SelectedItem as string == _cmb_ssl_yesno[1]);
 		}
 
 		
@@ -161,18 +173,17 @@ namespace evveTix
 				
 				doc.Load(_evvetixfile);
 				
-				// If <last> is missing, [0] is null and the exception aborts loading before any
-				// server is added.
-				string last_ftp = doc.GetElementsByTagName("last")[0].InnerText;
+				// A missing <last> is read as "", which names no server.
+				string last_ftp = XmlGetNodeText(doc.DocumentElement,"last");
 				
 				XmlNodeList servers = doc.GetElementsByTagName("server");
 				
 				for(int i=0;i<servers.Count;i++)
 				{
 					string alias = XmlGetNodeText(servers[i],"alias");
-					// A missing <ssl> yields "", which bool.Parse rejects. Loading stops there,
-					// keeping only the servers read so far.
-					bool ssl = bool.Parse(XmlGetNodeText(servers[i],"ssl"));
+					// A missing <ssl> yields "", which is read as false.
+					bool ssl;
+					bool.TryParse(XmlGetNodeText(servers[i],"ssl"), out ssl);
 					string ftp = XmlGetNodeText(servers[i],"ftp");
 					string home = XmlGetNodeText(servers[i],"home");
 					string subdomain = XmlGetNodeText(servers[i],"subdomain");
@@ -181,8 +192,9 @@ namespace evveTix
 					string pass = XmlGetNodeText(servers[i],"pass");
 					
 					Server cur_server = new Server(alias,ssl,ftp,home,subdomain,dir,user,pass);
-					// A duplicate key makes Add throw, which stops the load. The table is filled
-					// before the list, so a failed Add leaves both unchanged for that entry.
+					// An entry with the key of an earlier one is skipped.
+					if(_server_table.ContainsKey(cur_server.MakeFtp()))
+						continue;
 					_server_table.Add(cur_server.MakeFtp(),cur_server);
 					this.the_serverlist.Items.Add(cur_server.MakeFtp());
 				}
@@ -215,7 +227,8 @@ namespace evveTix
 			try {
 				
 				w.WriteLine("<evvetix>");
-				w.WriteLine("\t<last>" + SecurityElement.Escape(_current_server.MakeFtp()) + "</last>");
+				// With no current server, <last> stays empty.
+				w.WriteLine("\t<last>" + (_current_server == null ? "" : SecurityElement.Escape(_current_server.MakeFtp())) + "</last>");
 				
 				// Hashtable order is unspecified, so the saved order, and the list order after the
 				// next load, can differ from insertion order.
@@ -250,6 +263,8 @@ namespace evveTix
 		private void the_serverlist_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			try {
+				Server s = _server_table[this.the_serverlist.SelectedItem] as Server;
+				_unchanged_server = new Server(s.Alias,s.Ssl,s.Ftp,s.Home,s.Subdomain,s.Directory,s.User,s.Password);
 				this.text_alias.Text = (_server_table[this.the_serverlist.SelectedItem] as Server).Alias;
 				// Convert.ToInt32 maps false to 0 ("FTP") and true to 1 ("FTPS").
 				this.cmb_ssl.SelectedItem = _cmb_ssl_yesno[Convert.ToInt32((_server_table[this.the_serverlist.SelectedItem] as Server).Ssl)];
@@ -303,6 +318,14 @@ namespace evveTix
 					// A key that already exists makes Add throw, so the list is not extended.
 					_server_table.Add(new_server.MakeFtp(),new_server);
 					this.the_serverlist.Items.Add(new_server.MakeFtp());
+					// The typed data went into the selected entry too, which gets its old data
+					// back. The new entry is selected, as the fields show its data.
+					if(this.the_serverlist.SelectedItem != null) {
+						if(_current_server == _server_table[this.the_serverlist.SelectedItem])
+							_current_server = _unchanged_server;
+						_server_table[this.the_serverlist.SelectedItem] = _unchanged_server;
+					}
+					this.the_serverlist.SelectedItem = new_server.MakeFtp();
 					
 				} catch (Exception ex) {
 					MessageBox.Show("Fehler beim Hinzufügen: " + ex.Message,

@@ -304,7 +304,7 @@ namespace evveTix {
             // context_menu_dropbox_toggle
             this.context_menu_dropbox_toggle.Name = "context_menu_dropbox_toggle";
             this.context_menu_dropbox_toggle.Size = new System.Drawing.Size(178, 22);
-            this.context_menu_dropbox_toggle.Text = "Drop Box verbergen";
+            this.context_menu_dropbox_toggle.Text = "Drop Box zeigen";
             this.context_menu_dropbox_toggle.Click += new EventHandler(this.context_menu_dropbox_toggle_Click);
             // toolStripMenuItem5
             this.toolStripMenuItem5.Name = "toolStripMenuItem5";
@@ -412,6 +412,7 @@ namespace evveTix {
             Show();
             this.Focus();
             _drop_box.Hide();
+            context_menu_dropbox_toggle.Text = "Drop Box zeigen";
         }
         /// <summary>
         /// If an upload loop is running inside a DoEvents call, closing the stream and aborting the
@@ -492,15 +493,16 @@ namespace evveTix {
             } catch (Exception ex) { //Falls keine Datei mehr vorhanden ist
             }
             while (file != null) {
+                ok = true;
                 // The file leaves the list as it is taken, so removing a list entry during an
                 // upload rebuilds the queue from the still-pending files only.
                 files_list.Items.Remove(file); //Datei aus der Liste löschen
                 notify_icon.Text = current_file_name.Text = "Herstellen der FTP-Verbindung...";
                 Application.DoEvents();
                 #region Upload-FTP Code
-                // No separator is inserted, so MakeFtp must already end with one.
-                string uri = _server.MakeFtp() + file.Name;
                 try {
+                    // No separator is inserted, so MakeFtp must already end with one.
+                    string uri = _server.MakeFtp() + file.Name;
                     _web_req = (FtpWebRequest)WebRequest.Create(uri);
                     _web_req.Credentials = new NetworkCredential(_server.User, _server.Password);
                     _web_req.KeepAlive = true;
@@ -523,8 +525,9 @@ namespace evveTix {
                     progress_upload.Value = 0;
                     notify_icon.Text = current_file_name.Text = "Vorbereiten der Dateien...";
                     Application.DoEvents();
-                    FileStream fs = file.FileInfo.OpenRead();
+                    FileStream fs = null;
                     try {
+                        fs = file.FileInfo.OpenRead();
                         _remote_stream = _web_req.GetRequestStream();
                         content_length = fs.Read(buff, 0, buffLength);
                         notify_icon.ShowBalloonTip(10, "evveTix", "Starte Upload von " + file.Name, ToolTipIcon.Info);
@@ -552,6 +555,8 @@ namespace evveTix {
                         _remote_stream.Close();
                     }
                     catch (Exception ex) {
+                        if (fs != null) fs.Close();
+                        _web_req.Abort();
                         current_file_name.Text = "Fehler: " + ex.Message;
                         MessageBox.Show("Fehler während dem Hochladen: " + ex.Message, "evveTix Fehler");
                         ok = false;
@@ -672,11 +677,12 @@ namespace evveTix {
 
         private void menu_file_server_Click(object sender, EventArgs e) {
             Serverlist sl = new Serverlist();
-            // The current server changes only when the dialog returns OK.
-            if (sl.ShowDialog(this) == DialogResult.OK) {
+            // The current server changes only when the dialog returns OK with a server chosen.
+            if (sl.ShowDialog(this) == DialogResult.OK && sl.CurrentServer != null) {
                 _server = sl.CurrentServer;
                 server_name.Text = "Server: " + _server.MakeFtp();
             }
+            sl.Dispose();
         }
 
         private void menu_help_usage_Click(object sender, EventArgs e) {
@@ -686,6 +692,7 @@ namespace evveTix {
         private void menu_options_hide_Click(object sender, EventArgs e) {
             Hide();
             _drop_box.Show();
+            context_menu_dropbox_toggle.Text = "Drop Box verbergen";
         }
 
         private void menu_context_show_Click(object sender, EventArgs e) {

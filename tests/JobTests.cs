@@ -62,12 +62,25 @@ namespace evveTix.Tests {
                 foreach (Form f in Application.OpenForms) {
                     if (f.Modal && f.Visible && !answered.Contains(f)) {
                         answered.Add(f);
-                        answer(f);
+                        // Posted, so that a window the answer opens gets answered too.
+                        f.BeginInvoke(answer, f);
                         return;
                     }
                 }
             };
             _answer.Start();
+        }
+
+        /// <summary>
+        /// Answers each message box with OK and returns the titles in the order shown.
+        /// </summary>
+        private List<string> AnswerMessages() {
+            List<string> titles = new List<string>();
+            Answer(delegate(Form box) {
+                titles.Add(box.Text);
+                box.DialogResult = DialogResult.OK;
+            });
+            return titles;
         }
 
         /// <summary>
@@ -119,23 +132,50 @@ namespace evveTix.Tests {
         public void ServerListDialogAddsChoosesAndSavesTheServer() {
             _window = new evveTix(new string[0]);
             Answer(delegate(Form dialog) {
-                // The fields edit the selected entry, so the default entry is removed after adding.
+                if (!(dialog is Serverlist)) {
+                    dialog.DialogResult = DialogResult.OK;
+                    return;
+                }
                 dialog.Controls["text_ftp"].Text = "example.org";
                 dialog.Controls["text_home"].Text = "htdocs";
                 dialog.Controls["text_subdomain"].Text = "";
                 dialog.Controls["text_directory"].Text = "bilder";
                 MenuItem(dialog, "menu_server", "menu_add").PerformClick();
-                ListBox servers = (ListBox)dialog.Controls["the_serverlist"];
-                servers.SelectedIndex = 0;
-                MenuItem(dialog, "menu_server", "menu_remove").PerformClick();
-                servers.SelectedItem = "ftp://example.org/htdocs/bilder/";
+                ((ListBox)dialog.Controls["the_serverlist"]).SelectedItem = "ftp://example.org/htdocs/bilder/";
                 MenuItem(dialog, "menu_choose", null).PerformClick();
                 MenuItem(dialog, "menu_quit", null).PerformClick();
             });
             MenuItem(_window, "menu_file", "menu_file_server").PerformClick();
             Assert.AreEqual("Server: ftp://example.org/htdocs/bilder/", _window.Controls["server_name"].Text);
+            // Typing the new server into the fields left the entry selected before unchanged.
             using (Serverlist again = new Serverlist()) {
                 Assert.AreEqual("ftp://example.org/htdocs/bilder/", again.CurrentServer.MakeFtp());
+                CollectionAssert.AreEquivalent(new[] { "ftp://meine-subdomain.meine-domain.de/httpdocs/ordner/",
+                    "ftp://example.org/htdocs/bilder/" }, Field<ListBox>(again, "the_serverlist").Items);
+            }
+        }
+
+        [Test]
+        public void ServerListReadsIncompleteFilesAndStartsOverFromABrokenOne() {
+            List<string> messages = AnswerMessages();
+            string file = Path.Combine(_temp, "evveTix/evvetix.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            string server = "<server><ftp>{0}</ftp><home>h</home><dir>d</dir>{1}</server>";
+            System.IO.File.WriteAllText(file, "<evvetix>" + string.Format(server, "a.de", "") + string.Format(server, "a.de", "<ssl>True</ssl>")
+                + string.Format(server, "b.de", "<ssl>True</ssl>") + "</evvetix>");
+            using (Serverlist sl = new Serverlist()) {
+                CollectionAssert.AreEqual(new[] { "ftp://a.de/h/d/", "ftp://b.de/h/d/" }, Field<ListBox>(sl, "the_serverlist").Items);
+            }
+
+            System.IO.File.WriteAllText(file, "<evvetix>");
+            using (Serverlist sl = new Serverlist()) {
+                CollectionAssert.AreEqual(new[] { "evveTix Fehler" }, messages);
+                Field<TextBox>(sl, "text_ftp").Text = "c.de";
+                MenuItem(sl, "menu_server", "menu_add").PerformClick();
+                MenuItem(sl, "menu_quit", null).PerformClick();
+            }
+            using (Serverlist sl = new Serverlist()) {
+                CollectionAssert.AreEqual(new[] { "ftp://c.de///" }, Field<ListBox>(sl, "the_serverlist").Items);
             }
         }
 
@@ -234,15 +274,48 @@ namespace evveTix.Tests {
             Server server = UseFtpServer("falsch");
             System.IO.File.WriteAllText("a.txt", "eins");
             _window = new evveTix(new[] { "a.txt" });
-            List<string> messages = new List<string>();
-            Answer(delegate(Form box) {
-                messages.Add(box.Text);
-                box.DialogResult = DialogResult.OK;
-            });
+            List<string> messages = AnswerMessages();
             Tray("context_menu_start");
             CollectionAssert.AreEqual(new[] { "evveTix Fehler" }, messages);
             Assert.IsFalse(System.IO.File.Exists(Served(server, "a.txt")));
             StringAssert.DoesNotContain("a.txt", Clipboard.GetText());
+        }
+
+        [Test]
+        public void AFailedFileLeavesTheRestOfTheQueueToUpload() {
+            Server server = UseFtpServer("geheim");
+            System.IO.File.WriteAllText("weg.txt", "weg");
+            System.IO.File.WriteAllText("a.txt", "eins");
+            _window = new evveTix(new[] { "weg.txt", "a.txt" });
+            System.IO.File.Delete("weg.txt");
+            List<string> messages = AnswerMessages();
+            MenuItem(_window, "menu_file", "menu_file_start").PerformClick();
+            CollectionAssert.AreEqual(new[] { "evveTix Fehler" }, messages);
+            Assert.AreEqual("eins", System.IO.File.ReadAllText(Served(server, "a.txt")));
+            Assert.AreEqual(server.MakeUrl() + "a.txt\n", Clipboard.GetText());
+        }
+
+        [Test]
+        public void WithoutAChosenServerTheWindowAsksForOneAndUploadsNothing() {
+            Server server = UseFtpServer("geheim");
+            string list = Path.Combine(_temp, "evveTix/evvetix.xml");
+            System.IO.File.WriteAllText(list, System.IO.File.ReadAllText(list).Replace("<last>" + server.MakeFtp(), "<last>"));
+            System.IO.File.WriteAllText("a.txt", "eins");
+            _window = new evveTix(new[] { "a.txt" });
+            List<string> messages = new List<string>();
+            Answer(delegate(Form dialog) {
+                if (dialog is Serverlist) {
+                    MenuItem(dialog, "menu_quit", null).PerformClick();
+                } else {
+                    messages.Add(dialog.Text);
+                    dialog.DialogResult = DialogResult.OK;
+                }
+            });
+            MenuItem(_window, "menu_file", "menu_file_server").PerformClick();
+            Assert.AreEqual("Bitte wählen sie einen Server aus (Datei/Serververwaltung)", _window.Controls["server_name"].Text);
+            MenuItem(_window, "menu_file", "menu_file_start").PerformClick();
+            CollectionAssert.AreEqual(new[] { "evveTix Fehler" }, messages);
+            Assert.IsFalse(System.IO.File.Exists(Served(server, "a.txt")));
         }
 
         [Test]
