@@ -265,15 +265,15 @@ namespace evveTix
 			try {
 				Server s = _server_table[this.the_serverlist.SelectedItem] as Server;
 				_unchanged_server = new Server(s.Alias,s.Ssl,s.Ftp,s.Home,s.Subdomain,s.Directory,s.User,s.Password);
-				this.text_alias.Text = (_server_table[this.the_serverlist.SelectedItem] as Server).Alias;
+				this.text_alias.Text = s.Alias;
 				// Convert.ToInt32 maps false to 0 ("FTP") and true to 1 ("FTPS").
-				this.cmb_ssl.SelectedItem = _cmb_ssl_yesno[Convert.ToInt32((_server_table[this.the_serverlist.SelectedItem] as Server).Ssl)];
-				this.text_ftp.Text = (_server_table[this.the_serverlist.SelectedItem] as Server).Ftp;
-				this.text_subdomain.Text = (_server_table[this.the_serverlist.SelectedItem] as Server).Subdomain;
-				this.text_home.Text = (_server_table[this.the_serverlist.SelectedItem] as Server).Home;
-				this.text_directory.Text = (_server_table[this.the_serverlist.SelectedItem] as Server).Directory;
-				this.text_user.Text = (_server_table[this.the_serverlist.SelectedItem] as Server).User;
-				this.text_password.Text = (_server_table[this.the_serverlist.SelectedItem] as Server).Password;
+				this.cmb_ssl.SelectedItem = _cmb_ssl_yesno[Convert.ToInt32(s.Ssl)];
+				this.text_ftp.Text = s.Ftp;
+				this.text_subdomain.Text = s.Subdomain;
+				this.text_home.Text = s.Home;
+				this.text_directory.Text = s.Directory;
+				this.text_user.Text = s.User;
+				this.text_password.Text = s.Password;
 			} catch {
 			}
 		}
