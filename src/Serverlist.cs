@@ -53,7 +53,7 @@ namespace evveTix
 			this.cmb_ssl.SelectedIndex = 0;
 			// This handler is attached only after the initial SelectedIndex, while no server is
 			// selected yet.
-			this.cmb_ssl.SelectedValueChanged+=new EventHandler(ftps_cmb_SelectedValueChanged);
+			this.cmb_ssl.SelectedValueChanged+=new EventHandler(cmb_ssl_SelectedValueChanged);
 			
 			_server_table = new Hashtable();
 			this.the_serverlist.SelectedIndexChanged+=new EventHandler(the_serverlist_SelectedIndexChanged);
@@ -140,7 +140,7 @@ namespace evveTix
 				(_server_table[this.the_serverlist.SelectedItem] as Server).Alias = this.text_alias.Text;
 		}
 		
-		private void ftps_cmb_SelectedValueChanged(object sender, EventArgs e)
+		private void cmb_ssl_SelectedValueChanged(object sender, EventArgs e)
 		{
 			if(this.the_serverlist.SelectedItem != null)
 				(_server_table[this.the_serverlist.SelectedItem] as Server).Ssl = (this.cmb_ssl.SelectedItem as string == _cmb_ssl_yesno[1]);
