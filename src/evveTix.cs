@@ -4,7 +4,6 @@ using System.IO;
 using System.Diagnostics;
 using System.Collections.Generic; //Dynamisches array
 using System.Net; //Webupload
-using System.Linq;
 
 namespace evveTix {
     /// <summary>
@@ -359,7 +358,7 @@ namespace evveTix {
 
             // This must run before the _quickuse check below, because AddFiles is what sets
             // _quickuse when it sees "qs".
-            if (args.Count() > 0) { this.AddFiles(args); } //Dateien übernehmen
+            if (args.Length > 0) { this.AddFiles(args); } //Dateien übernehmen
 
             // The server list is only used to read the current server, so it runs silently and is
             // disposed right away.
@@ -380,7 +379,7 @@ namespace evveTix {
             //Bildschirmgröße holen und Drop-Box entsprechend positionieren
             System.Drawing.Rectangle r = Screen.PrimaryScreen.WorkingArea;
             sw = r.Right;
-            sh = Screen.PrimaryScreen.WorkingArea.Bottom;
+            sh = r.Bottom;
 
             _drop_box = new NotifyIconDropBox(this);
             // Places the drop box 5 px inside the bottom-right corner of the primary working area.
