@@ -371,7 +371,7 @@ namespace evveTix {
             try {
                 server_name.Text = "Server: " + _server.MakeFtp();
             }
-            catch (Exception ex) {
+            catch (Exception) {
                 server_name.Text = "Bitte wählen sie einen Server aus (Datei/Serververwaltung)";
             }
             int sw, sh;
@@ -489,7 +489,7 @@ namespace evveTix {
             // and an empty link list is copied.
             try {
                 file = _file_queue.Dequeue(); //Erste Datei holen
-            } catch (Exception ex) { //Falls keine Datei mehr vorhanden ist
+            } catch (Exception) { //Falls keine Datei mehr vorhanden ist
             }
             while (file != null) {
                 ok = true;
@@ -655,7 +655,7 @@ namespace evveTix {
 
                     uploadcmd = string.Format("\"{0}\" \"%L\"", Application.ExecutablePath);
                     RegisterContextmenuEntry("*", "evveTix", "evveTix - starten", uploadcmd);
-                } catch (Exception ex) {
+                } catch (Exception) {
                     MessageBox.Show("Sie müssen den evveTix mit Administrator-Rechten starten um den Eintrag im Kontextmenü hinzufügen zu können.", "evveTix Wichtiger Hinweis", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
@@ -668,7 +668,7 @@ namespace evveTix {
                     // entry is missing, the second is not attempted.
                     UnregisterContextmenuEntry("*", "evveTix");
                     UnregisterContextmenuEntry("*", "evveTix_qs");
-                } catch (Exception ex) {
+                } catch (Exception) {
                     MessageBox.Show("Sie haben noch keinen Eintrag hinzugefügt. Falls doch müssen sie den evveTix mit Administrator-Rechten starten um den Eintrag im Kontextmenü entfernen zu können.", "evveTix Wichtiger Hinweis", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
